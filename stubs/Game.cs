@@ -124,13 +124,13 @@ namespace ChainedPuzzles
 
 namespace LevelGeneration
 {
-    public enum LG_LayerType { MainLayer, SecondaryLayer }
+    public enum LG_LayerType { MainLayer }
 
-    public enum eDimensionIndex { Reality, Dimension_1 }
+    public enum eDimensionIndex { Reality }
 
     public enum eLocalZoneIndex { Zone_0, Zone_1, Zone_2 }
 
-    public enum eDoorStatus { Closed, Closed_LockedWithPowerGenerator, Closed_LockedWithChainedPuzzle, Closed_LockedWithChainedPuzzle_Alarm, Closed_LockedWithBulkheadDC, Closed_LockedWithNoKey, Open }
+    public enum eDoorStatus { Closed, Closed_LockedWithPowerGenerator, Closed_LockedWithChainedPuzzle, Closed_LockedWithChainedPuzzle_Alarm, Closed_LockedWithBulkheadDC, Closed_LockedWithNoKey }
 
     public enum eDoorInteractionType { Open }
 
