@@ -11,9 +11,9 @@ namespace Modulation
             var status = __instance.LastStatus;
             // Only these locked states trigger an open; doors in any other state are left as the
             // original method set them.
-            var is2Open = status == eDoorStatus.Closed_LockedWithPowerGenerator || status == eDoorStatus.Closed_LockedWithChainedPuzzle || status == eDoorStatus.Closed_LockedWithChainedPuzzle_Alarm || status == eDoorStatus.Closed_LockedWithBulkheadDC || status == eDoorStatus.Closed_LockedWithNoKey;
+            var shouldOpen = status == eDoorStatus.Closed_LockedWithPowerGenerator || status == eDoorStatus.Closed_LockedWithChainedPuzzle || status == eDoorStatus.Closed_LockedWithChainedPuzzle_Alarm || status == eDoorStatus.Closed_LockedWithBulkheadDC || status == eDoorStatus.Closed_LockedWithNoKey;
 
-            if (is2Open)
+            if (shouldOpen)
             {
                 // Opening goes through the door's sync object so the open is replicated rather
                 // than applied locally.
