@@ -8,14 +8,14 @@ namespace Modulation
     {
         static void Postfix(ChainedPuzzleManager __instance)
         {
-            var pz = __instance.m_puzzleComponentPrefabs;
+            var prefabs = __instance.m_puzzleComponentPrefabs;
             // Each index must exist in m_puzzleComponentPrefabs and its prefab must carry a
             // CP_PlayerScanner, or the loop throws.
-            uint[] array = { 10, 11, 12, 6, 8, 13, 32, 17, 18, 14 };
+            uint[] scannerIndices = { 10, 11, 12, 6, 8, 13, 32, 17, 18, 14 };
 
-            foreach (uint num in array)
+            foreach (uint index in scannerIndices)
             {
-                var playerScanner = pz[num].GetComponent<ChainedPuzzles.CP_PlayerScanner>();
+                var playerScanner = prefabs[index].GetComponent<CP_PlayerScanner>();
                 // Index 3 holds the speed every other slot is set to, so a scan runs at the same
                 // rate whatever the player count.
                 var speed = playerScanner.m_scanSpeeds[3];
